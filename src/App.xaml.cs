@@ -5,7 +5,8 @@ using System.Windows.Interop;
 using Gibberish.Services;
 using Gibberish.ViewModels;
 using Gibberish.Views;
-using Hardcodet.Wpf.TaskbarNotification;
+using H.NotifyIcon;
+using H.NotifyIcon.Core;
 
 namespace Gibberish;
 
@@ -59,6 +60,8 @@ public partial class App : Application
             MenuActivation = PopupActivationMode.DoubleClick,
             Icon = CreateDefaultIcon(),
         };
+        // A TaskbarIcon built in code only appears once created; no efficiency mode for a hotkey app.
+        _trayIcon.ForceCreate(false);
         // Single click and double click both open the main window; the context menu needs a double
         // click.
         _trayIcon.TrayLeftMouseUp += (_, _) => ShowMainWindow();
@@ -154,7 +157,7 @@ public partial class App : Application
                     "The selected text doesn't match any of your configured keyboard layouts."),
                 _ => ("Gibberish — Conversion Failed", message),
             };
-            _trayIcon?.ShowBalloonTip(title, body, BalloonIcon.Warning);
+            _trayIcon?.ShowNotification(title, body, NotificationIcon.Warning);
         });
     }
 

@@ -95,11 +95,11 @@ public class ConversionService
             char lookupChar = CharNormalization.GetValueOrDefault(sourceChar, sourceChar);
 
             if (source.CharToKey.TryGetValue(lookupChar, out var keyInfo) &&
-                target.KeyMap.TryGetValue(keyInfo.VirtualKeyCode, out var info))
+                target.KeyMap.TryGetValue(keyInfo.VkCode, out var info))
             {
                 // The shift state of the source key is carried over, so an uppercase source letter
                 // maps to the target's shifted character.
-                var convertedStr = keyInfo.Shifted ? info.ShiftState : info.Normal;
+                var convertedStr = keyInfo.Shift ? info.Shift : info.Normal;
                 for (int i = 0; i < convertedStr.Length; i++)
                 {
                     // A target key can yield several characters, so the buffer may outgrow the

@@ -314,7 +314,7 @@ public sealed class HotkeyService : IDisposable
                     var tokenInfo = Marshal.AllocHGlobal(sizeof(int));
                     try
                     {
-                        if (NativeMethods.GetTokenInformation(tokenHandle, NativeMethods.TokenElevation, tokenInfo,
+                        if (NativeMethods.GetTokenInformation(tokenHandle, NativeMethods.TOKEN_ELEVATION, tokenInfo,
                                 sizeof(int), out _))
                         {
                             // TokenElevation yields a single DWORD; nonzero means elevated.

@@ -10,10 +10,10 @@ namespace Gibberish.Services
         /// Builds the Greek entry. The dictionary keys are physical key positions, and
         /// TranslateKeyMap converts them before they are stored, so an entry must use the same
         /// position code for the same physical key as every other layout. Each tuple holds the
-        /// character typed without Shift, then the one typed with Shift. The klids list mixes a
+        /// character typed without Shift, then the one typed with Shift. The layoutPatterns list mixes a
         /// hexadecimal layout identifier with lowercase name fragments such as "greek", "el-" and
         /// ".el", so the layout can be recognised either by its numeric identifier or by a name.
-        /// shiftUppercaseFallback is true here because Greek letters have real capital forms. The
+        /// isCaseSensitive is true here because Greek letters have real capital forms. The
         /// final sigma key (QWERTY `w`) deliberately gives "ς" in both slots, since that letter has
         /// no capital. The `q` position types ";" rather than a letter, and the `;` position holds
         /// the tonos and dialytika accent marks instead of punctuation.
@@ -21,10 +21,10 @@ namespace Gibberish.Services
         private static KeyboardMapping CreateGreek() => new(
             id: "greek",
             displayName: "Greek",
-            klids: new[] { "0408", "greek", "el-", ".el" },
-            rightAltAlt: false,
-            shiftUppercaseFallback: true,
-            keys: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string, string)>
+            layoutPatterns: new[] { "0408", "greek", "el-", ".el" },
+            isRTL: false,
+            isCaseSensitive: true,
+            keyMap: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string, string)>
             {
                 // Digit row:
                 [0x12] = ("1", "!"),
@@ -80,7 +80,7 @@ namespace Gibberish.Services
         );
 
         /// <summary>
-        /// Builds the Hindi entry. shiftUppercaseFallback is false because Devanagari has no upper
+        /// Builds the Hindi entry. isCaseSensitive is false because Devanagari has no upper
         /// case, so the Shift column holds a different character for each key rather than a
         /// capital. Several unshifted entries are combining vowel signs, the virama (`d`) or the
         /// nukta (`]`); they join onto the preceding consonant and do not stand alone, so a
@@ -91,10 +91,10 @@ namespace Gibberish.Services
         private static KeyboardMapping CreateHindi() => new(
             id: "hindi",
             displayName: "Hindi",
-            klids: new[] { "0439", "hindi", "devanagari", "hi-", ".hi" },
-            rightAltAlt: false,
-            shiftUppercaseFallback: false,
-            keys: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string, string)>
+            layoutPatterns: new[] { "0439", "hindi", "devanagari", "hi-", ".hi" },
+            isRTL: false,
+            isCaseSensitive: false,
+            keyMap: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string, string)>
             {
                 // Digit row:
                 [0x12] = ("1", "!"),
@@ -149,20 +149,20 @@ namespace Gibberish.Services
         );
 
         /// <summary>
-        /// Builds the Korean 2-set entry, which is why "2-set" is among the klids. The table holds
+        /// Builds the Korean 2-set entry, which is why "2-set" is among the layoutPatterns. The table holds
         /// single compatibility jamo rather than composed syllables, so it can only map one key to
         /// one jamo; it does not perform syllable composition. Only five consonants on the top row
         /// (`q`, `w`, `e`, `r`, `t`) and two vowels (`o`, `p`) change with Shift. Every other
         /// letter key repeats the same jamo in both slots, so Shift makes no difference on those
-        /// keys. shiftUppercaseFallback is false because Hangul has no case.
+        /// keys. isCaseSensitive is false because Hangul has no case.
         /// </summary>
         private static KeyboardMapping CreateKorean() => new(
             id: "korean",
             displayName: "Korean",
-            klids: new[] { "0412", "korean", "hangul", "ko-", ".ko", "2-set" },
-            rightAltAlt: false,
-            shiftUppercaseFallback: false,
-            keys: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string, string)>
+            layoutPatterns: new[] { "0412", "korean", "hangul", "ko-", ".ko", "2-set" },
+            isRTL: false,
+            isCaseSensitive: false,
+            keyMap: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string, string)>
             {
                 // Digit row:
                 [0x12] = ("1", "!"),
@@ -220,10 +220,10 @@ namespace Gibberish.Services
         private static KeyboardMapping CreatePersian() => new(
             id: "persian",
             displayName: "Persian",
-            klids: new[] { "0429", "persian", "farsi", "fa-", ".fa", "dari", "afghan" },
-            rightAltAlt: true,
-            shiftUppercaseFallback: false,
-            keys: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string, string)>
+            layoutPatterns: new[] { "0429", "persian", "farsi", "fa-", ".fa", "dari", "afghan" },
+            isRTL: true,
+            isCaseSensitive: false,
+            keyMap: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string, string)>
             {
                 // Digit row (Persian digits):
                 [0x12] = ("۱", "!"),
@@ -284,16 +284,16 @@ namespace Gibberish.Services
         /// on `6`, `7`, `y`, `u`, `h`, `j`, `b` and `n`, and these attach to the preceding
         /// consonant. Some shifted entries give ASCII punctuation, such as `"`, `.`, `(`, `)`, `?`
         /// and `,`. The klid is written in lowercase hexadecimal ("041e"), like the Serbian
-        /// identifiers, so whatever matches these klids must compare hex digits without regard to
+        /// identifiers, so whatever matches these layoutPatterns must compare hex digits without regard to
         /// case.
         /// </summary>
         private static KeyboardMapping CreateThai() => new(
             id: "thai",
             displayName: "Thai",
-            klids: new[] { "041e", "thai", "th-", ".th", "kedmanee" },
-            rightAltAlt: false,
-            shiftUppercaseFallback: false,
-            keys: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string, string)>
+            layoutPatterns: new[] { "041e", "thai", "th-", ".th", "kedmanee" },
+            isRTL: false,
+            isCaseSensitive: false,
+            keyMap: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string, string)>
             {
                 // Digit row:
                 [0x12] = ("ๅ", "+"),       // QWERTY `1`
@@ -352,10 +352,10 @@ namespace Gibberish.Services
         private static KeyboardMapping CreateBulgarian() => new(
             id: "bulgarian",
             displayName: "Bulgarian",
-            klids: new[] { "0402", "bulgarian" },
-            rightAltAlt: false,
-            shiftUppercaseFallback: true,
-            keys: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string, string)>
+            layoutPatterns: new[] { "0402", "bulgarian" },
+            isRTL: false,
+            isCaseSensitive: true,
+            keyMap: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string, string)>
             {
                 // Digit row:
                 [0x12] = ("1", "!"),
@@ -410,21 +410,21 @@ namespace Gibberish.Services
         );
 
         /// <summary>
-        /// Builds the Serbian Cyrillic entry. It has two numeric klids, because both identifiers
+        /// Builds the Serbian Cyrillic entry. It has two numeric layoutPatterns, because both identifiers
         /// belong to the Serbian Cyrillic layout. Unlike the Bulgarian entry above, the digit row
         /// and punctuation follow the Serbian arrangement: shifted `2` gives `"`, shifted `0` gives
         /// "=", the `-` key gives "'" and "?", and the `/` key gives "-" and "_". Every letter key,
         /// including `;`, `'`, `[`, `]` and `\`, has a real upper-case Cyrillic partner, which is
-        /// consistent with shiftUppercaseFallback being true. The backtick key types "&lt;" and
+        /// consistent with isCaseSensitive being true. The backtick key types "&lt;" and
         /// "&gt;".
         /// </summary>
         private static KeyboardMapping CreateSerbian() => new(
             id: "serbian",
             displayName: "Serbian",
-            klids: new[] { "0c1a", "281a", "serbian" },
-            rightAltAlt: false,
-            shiftUppercaseFallback: true,
-            keys: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string, string)>
+            layoutPatterns: new[] { "0c1a", "281a", "serbian" },
+            isRTL: false,
+            isCaseSensitive: true,
+            keyMap: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string, string)>
             {
                 // Digit row:
                 [0x12] = ("1", "!"),

@@ -16,9 +16,9 @@ public partial class KeyboardMappingRegistry
             "sinhala",
             "Sinhala",
             ["045b", "sinhala", "si-", ".si"],
-            uppercaseByShift: false,
-            diacriticsByShift: false,
-            keys: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string lowerChar, string upperChar)>
+            isRTL: false,
+            isCaseSensitive: false,
+            keyMap: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string lowerChar, string upperChar)>
             {
                 // The indexer initializer assigns rather than adds, so a repeated code silently
                 // replaces the earlier pair instead of throwing. Every table in this class lists
@@ -83,9 +83,9 @@ public partial class KeyboardMappingRegistry
             "tibetan",
             "Tibetan",
             ["0451", "tibetan"],
-            uppercaseByShift: false,
-            diacriticsByShift: false,
-            keys: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string lowerChar, string upperChar)>
+            isRTL: false,
+            isCaseSensitive: false,
+            keyMap: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string lowerChar, string upperChar)>
             {
                 // On the number row, the Tibetan digits are unshifted and ASCII punctuation is on
                 // Shift. Code 29 yields ༠, which keeps the same 1…9, 0 order as the other layouts.
@@ -173,9 +173,9 @@ public partial class KeyboardMappingRegistry
                 "spanish",
                 "espanol",
             ],
-            uppercaseByShift: false,
-            diacriticsByShift: true,
-            keys: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string lowerChar, string upperChar)>
+            isRTL: false,
+            isCaseSensitive: true,
+            keyMap: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string lowerChar, string upperChar)>
             {
                 // Codes 39 and 33 hold the spacing accent marks ´ ¨ ` ^ as plain strings. The
                 // table yields the mark itself, never a precomposed letter such as á.
@@ -237,9 +237,9 @@ public partial class KeyboardMappingRegistry
             "portuguese",
             "Portuguese",
             ["0416", "0816", "portuguese", "brazilian"],
-            uppercaseByShift: false,
-            diacriticsByShift: true,
-            keys: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string lowerChar, string upperChar)>
+            isRTL: false,
+            isCaseSensitive: true,
+            keyMap: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string lowerChar, string upperChar)>
             {
                 // Codes 39 and 30 hold spacing accents (~ ^ ´ `) rather than accented letters.
                 [18] = ("1", "!"),
@@ -300,9 +300,9 @@ public partial class KeyboardMappingRegistry
             "italian",
             "Italian",
             ["0410", "0810", "italian"],
-            uppercaseByShift: false,
-            diacriticsByShift: true,
-            keys: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string lowerChar, string upperChar)>
+            isRTL: false,
+            isCaseSensitive: true,
+            keyMap: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string lowerChar, string upperChar)>
             {
                 // On the accented-letter keys the shifted side is not the capital form: 41 gives
                 // ò/ç, 33 gives è/é, 39 gives à/°, and 42 gives ù/§.
@@ -365,9 +365,9 @@ public partial class KeyboardMappingRegistry
             "czech",
             "Czech",
             ["0405", "czech"],
-            uppercaseByShift: false,
-            diacriticsByShift: true,
-            keys: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string lowerChar, string upperChar)>
+            isRTL: false,
+            isCaseSensitive: true,
+            keyMap: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string lowerChar, string upperChar)>
             {
                 // The number row is inverted compared with the Spanish, Portuguese and Italian
                 // tables. Unshifted keys give + and accented letters, and the digits need Shift.
@@ -428,9 +428,9 @@ public partial class KeyboardMappingRegistry
             "slovak",
             "Slovak",
             ["041b", "slovak"],
-            uppercaseByShift: false,
-            diacriticsByShift: true,
-            keys: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string lowerChar, string upperChar)>
+            isRTL: false,
+            isCaseSensitive: true,
+            keyMap: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string lowerChar, string upperChar)>
             {
                 // This row follows the Czech table, except that 19 gives ľ and 23 gives ť.
                 [18] = ("+", "1"),
@@ -493,9 +493,9 @@ public partial class KeyboardMappingRegistry
             "hungarian",
             "Hungarian",
             ["040e", "hungarian"],
-            uppercaseByShift: false,
-            diacriticsByShift: true,
-            keys: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string lowerChar, string upperChar)>
+            isRTL: false,
+            isCaseSensitive: true,
+            keyMap: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string lowerChar, string upperChar)>
             {
                 // Codes 29, 27 and 24 on the number row yield ö, ü and ó rather than digits or
                 // punctuation. Shift gives their capitals.

@@ -19,9 +19,9 @@ public partial class KeyboardMappingRegistry
         id: "croatian",
         displayName: "Croatian",
         new[] { "041a", "croatian", "bosnian", "serbian-latin" },
-        isDefault: false,
-        isCollaborative: true,
-        translatedKeys: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string, string)>
+        isRTL: false,
+        isCaseSensitive: true,
+        keyMap: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string, string)>
         {
             // The indexer initializer lets a repeated key silently overwrite the earlier entry
             // instead of throwing. A copy-paste slip in these rows would drop a key with no error.
@@ -83,9 +83,9 @@ public partial class KeyboardMappingRegistry
         id: "romanian",
         displayName: "Romanian",
         new[] { "0418", "romanian" },
-        isDefault: false,
-        isCollaborative: true,
-        translatedKeys: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string, string)>
+        isRTL: false,
+        isCaseSensitive: true,
+        keyMap: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string, string)>
         {
             // The Semicolon and Quote rows use the comma-below forms "ș" and "ț", not the cedilla
             // forms. The ISO key gives "\\" and "|", which the US layout puts on Backslash; that
@@ -148,9 +148,9 @@ public partial class KeyboardMappingRegistry
         id: "swedish",
         displayName: "Swedish",
         new[] { "041d", "081d", "swedish" },
-        isDefault: false,
-        isCollaborative: true,
-        translatedKeys: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string, string)>
+        isRTL: false,
+        isCaseSensitive: true,
+        keyMap: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string, string)>
         {
             // Equal and BracketRight have the standalone acute and diaeresis characters as plain
             // values. Each is emitted as one literal character.
@@ -211,9 +211,9 @@ public partial class KeyboardMappingRegistry
         id: "danish",
         displayName: "Danish",
         new[] { "0406", "danish" },
-        isDefault: false,
-        isCollaborative: true,
-        translatedKeys: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string, string)>
+        isRTL: false,
+        isCaseSensitive: true,
+        keyMap: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string, string)>
         {
             // The Semicolon row gives "æ" and the Quote row gives "ø". The Norwegian table uses
             // the same two letters on the opposite keys.
@@ -274,9 +274,9 @@ public partial class KeyboardMappingRegistry
         id: "norwegian",
         displayName: "Norwegian",
         new[] { "0414", "0814", "norwegian", "sami" },
-        isDefault: false,
-        isCollaborative: true,
-        translatedKeys: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string, string)>
+        isRTL: false,
+        isCaseSensitive: true,
+        keyMap: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string, string)>
         {
             // This table differs from Danish in three rows. Semicolon and Quote carry "ø" and "æ"
             // the other way round, Equal gives a backslash in plain, and Backslash gives "@" in
@@ -338,9 +338,9 @@ public partial class KeyboardMappingRegistry
         id: "finnish",
         displayName: "Finnish",
         new[] { "040b", "finnish" },
-        isDefault: false,
-        isCollaborative: true,
-        translatedKeys: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string, string)>
+        isRTL: false,
+        isCaseSensitive: true,
+        keyMap: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string, string)>
         {
             // The Semicolon and Quote rows give the same two letters as the Swedish table, and at
             // the same positions.
@@ -402,9 +402,9 @@ public partial class KeyboardMappingRegistry
         id: "icelandic",
         displayName: "Icelandic",
         new[] { "040f", "icelandic" },
-        isDefault: false,
-        isCollaborative: true,
-        translatedKeys: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string, string)>
+        isRTL: false,
+        isCaseSensitive: true,
+        keyMap: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string, string)>
         {
             // The Quote key's plain value is the standalone acute accent character. It is stored
             // as a single code point like any other output and is not combined with the next key
@@ -466,9 +466,9 @@ public partial class KeyboardMappingRegistry
         id: "lithuanian",
         displayName: "Lithuanian",
         new[] { "0427", "lithuanian" },
-        isDefault: false,
-        isCollaborative: true,
-        translatedKeys: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string, string)>
+        isRTL: false,
+        isCaseSensitive: true,
+        keyMap: KeyCodeMap.TranslateKeyMap(new Dictionary<ushort, (string, string)>
         {
             // Digit1 through Digit8 give accented letters in both states. Only Digit9 and Digit0
             // still give "9"/"(" and "0"/")", so typing the number 12 through this table produces

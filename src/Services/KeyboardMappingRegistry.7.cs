@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Gibberish.Logging;
 using Gibberish.Interop;
 using Gibberish.Models;
 
