@@ -53,6 +53,7 @@ public partial class TrayPopupViewModel : ObservableObject
     {
         _settingsService = settingsService;
         _isEnabled = settingsService.Settings.IsEnabled;
+        _statusLabel = _isEnabled ? "Active" : "Disabled";
         // Unknown or missing stored labels fall back to This Week. These strings must match what
         // PeriodLabel writes back in OnSelectedPeriodChanged.
         _selectedPeriod = settingsService.Settings.StatisticsPeriod switch
