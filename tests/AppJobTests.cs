@@ -1,3 +1,4 @@
+using System.Runtime.InteropServices;
 using Gibberish.Models;
 using Gibberish.Services;
 using Gibberish.ViewModels;
@@ -159,6 +160,28 @@ public class FirstLaunchTests
 
         Assert.True(vm.Keyboards.Count < 2);
         Assert.False(vm.CanContinue);
+    }
+}
+
+public class HotkeyTests
+{
+    // Another app registers through the same user32 (the stand-in on Linux) from a window of its own.
+    [DllImport("user32.dll")]
+    private static extern bool RegisterHotKey(nint hWnd, int id, uint fsModifiers, uint vk);
+
+    [Fact]
+    public void A_shortcut_another_app_holds_leaves_the_old_one_registered_and_saved()
+    {
+        var settings = TestEnvironment.FreshSettings();
+        var hotkeys = new HotkeyService(new ConversionService(), new TextCaptureService(), settings);
+        Assert.True(hotkeys.UpdateHotkey(0x2 | 0x4, 0x47)); // Ctrl+Shift+G
+        Assert.True(RegisterHotKey(1, 1, 0x2 | 0x1, 0x48)); // the other app takes Ctrl+Alt+H
+
+        Assert.False(hotkeys.UpdateHotkey(0x2 | 0x1, 0x48));
+
+        var saved = new SettingsService().Settings;
+        Assert.Equal((0x6u, 0x47u), (saved.HotkeyModifiers, saved.HotkeyKey));
+        Assert.False(RegisterHotKey(1, 2, 0x2 | 0x4, 0x47));
     }
 }
 

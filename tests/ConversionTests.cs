@@ -39,6 +39,11 @@ public class ConversionTests
         var result = _service.Convert("شسیب ګ", ["english", "pashto"]);
 
         Assert.Equal(("asdf '", "Pashto"), (result!.ConvertedText, result.FromLanguage));
+        // Each key keeps its own characters: x and Shift+x, c's Shift and Shift+z on Persian, and
+        // the schwa on Azerbaijani.
+        Assert.Equal("xXCZ", _service.Convert("طٓژك", ["english", "persian"])!.ConvertedText);
+        result = _service.Convert("Bəli", ["english", "azerbaijani"]);
+        Assert.Equal(("B'li", "Azerbaijani"), (result!.ConvertedText, result.FromLanguage));
     }
 
     [Fact]
@@ -58,6 +63,9 @@ public class ConversionTests
         Assert.Same(ukrainian, Registry.DetectSource("привет", [russian, ukrainian], "0422"));
         Assert.Same(russian, Registry.DetectSource("привет", [ukrainian, russian], "0419"));
         Assert.Same(ukrainian, Registry.DetectSource("привет", [ukrainian, russian]));
+        // A layout named in full is not mistaken for one whose short pattern ("us") it contains.
+        Assert.Same(russian, Registry.DetectSource("123", [Mapping("english"), russian], "russian"));
+        Assert.Same(russian, Registry.DetectSource("☃", [Mapping("english"), russian], "russian"));
     }
 
     [Fact]

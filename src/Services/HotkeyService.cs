@@ -54,15 +54,20 @@ public sealed class HotkeyService : IDisposable
 
     public bool UpdateHotkey(uint modifiers, uint key)
     {
-        // The old registration is removed first; if the new combination fails, no hotkey remains
-        // registered though the new one is already saved.
+        // The old registration is removed first; if the new combination fails, the old one is
+        // registered again and nothing is saved.
         NativeMethods.UnregisterHotKey(_windowHandle, HOTKEY_ID);
+        if (!NativeMethods.RegisterHotKey(_windowHandle, HOTKEY_ID, modifiers | 0x4000, key))
+        {
+            var settings = _settingsService.Settings;
+            NativeMethods.RegisterHotKey(
+                _windowHandle, HOTKEY_ID, settings.HotkeyModifiers | 0x4000, settings.HotkeyKey);
+            return false;
+        }
         _settingsService.Settings.HotkeyModifiers = modifiers;
         _settingsService.Settings.HotkeyKey = key;
         _settingsService.Save();
-
-        return NativeMethods.RegisterHotKey(
-            _windowHandle, HOTKEY_ID, modifiers | 0x4000, key);
+        return true;
     }
 
     private IntPtr WndProc(IntPtr hwnd, int msg, IntPtr wParam, IntPtr lParam, ref bool handled)
@@ -164,6 +169,8 @@ public sealed class HotkeyService : IDisposable
             text, settings.SelectedKeyboards, activeLayoutId, preferredTargetId);
         if (result == null)
         {
+            // Nothing is pasted, so the clipboard still holds the captured selection.
+            _textCaptureService.RestoreSavedClipboard();
             ConversionFailed?.Invoke("Could not detect keyboard layout");
             return;
         }

@@ -260,8 +260,8 @@ namespace Gibberish.Services
                 [0x25] = ("م", "«"),    // QWERTY `l`
                 [0x29] = ("ک", ":"),    // QWERTY `;`
                 [0x27] = ("گ", "؛"),    // QWERTY `'`
-                [0x06] = ("ظ", "ط"),    // QWERTY `z`
-                [0x07] = ("ط", "ژ"),    // QWERTY `x`
+                [0x06] = ("ظ", "ك"),    // QWERTY `z`
+                [0x07] = ("ط", "ٓ"),    // QWERTY `x`
                 [0x08] = ("ز", "ژ"),    // QWERTY `c`
                 [0x09] = ("ر", "ٰ"),    // QWERTY `v`
                 [0x0B] = ("ذ", "\u200C"),    // QWERTY `b` (shifted: zero-width non-joiner)

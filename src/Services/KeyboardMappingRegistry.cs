@@ -52,13 +52,14 @@ public partial class KeyboardMappingRegistry
         }
 
         // At 0.5 or below the text is not trusted to identify a layout, so only the active layout
-        // name can pick the source; without it the result is null.
+        // name can pick the source; without it the result is null. A name that equals a pattern
+        // wins over one that only contains a shorter pattern, as "russian" contains English's "us".
         if (bestScore <= 0.5)
         {
             if (activeLayoutId != null)
             {
                 var lower = activeLayoutId.ToLowerInvariant();
-                var byLayout = candidates.FirstOrDefault(m =>
+                var byLayout = candidates.FirstOrDefault(m => m.LayoutPatterns.Contains(lower)) ?? candidates.FirstOrDefault(m =>
                     m.LayoutPatterns.Any(p => lower.Contains(p, StringComparison.OrdinalIgnoreCase)));
                 if (byLayout != null) return byLayout;
             }
@@ -75,7 +76,7 @@ public partial class KeyboardMappingRegistry
         if (activeLayoutId != null)
         {
             var lower = activeLayoutId.ToLowerInvariant();
-            var byLayout = best.FirstOrDefault(m =>
+            var byLayout = best.FirstOrDefault(m => m.LayoutPatterns.Contains(lower)) ?? best.FirstOrDefault(m =>
                 m.LayoutPatterns.Any(p => lower.Contains(p, StringComparison.OrdinalIgnoreCase)));
             if (byLayout != null) return byLayout;
         }

@@ -49,7 +49,9 @@ public class TextCaptureService
 
     public async Task<string?> CaptureSelectedTextAsync()
     {
-        // Cancel any pending clipboard restore from a previous conversion
+        // Cancel any pending clipboard restore from a previous conversion. Until it has run the
+        // clipboard holds that conversion's text, and the user's own is still the saved one.
+        var restorePending = _restoreCts != null;
         _restoreCts?.Cancel();
         _restoreCts = null;
         _usedAutoSelect = false;
@@ -59,7 +61,9 @@ public class TextCaptureService
         try
         {
             // Only text is kept; non-text clipboard content is lost once the clipboard is cleared.
-            if (Clipboard.ContainsText())
+            if (restorePending)
+                originalClipboard = _savedClipboard;
+            else if (Clipboard.ContainsText())
                 originalClipboard = Clipboard.GetText();
         }
         catch { }
@@ -179,11 +183,21 @@ public class TextCaptureService
                     {
                         RestoreClipboard(_savedClipboard);
                         _savedClipboard = null;
+                        _restoreCts = null;
                     }
                 });
             }
             catch (OperationCanceledException) { }
         });
+    }
+
+    /// <summary>
+    /// Puts the user's clipboard back at once when no paste follows a capture.
+    /// </summary>
+    public void RestoreSavedClipboard()
+    {
+        RestoreClipboard(_savedClipboard);
+        _savedClipboard = null;
     }
 
     /// <summary>

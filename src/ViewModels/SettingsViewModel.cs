@@ -181,14 +181,14 @@ public partial class SettingsViewModel : ObservableObject
 
     /// <summary>
     /// This updates the live hotkey, the display and the stored settings together, so all three
-    /// stay consistent.
+    /// stay consistent; a combination that cannot be registered changes none of them.
     /// </summary>
     public void ApplyHotkey(uint modifiers, uint vk)
     {
+        if (_hotkeyService?.UpdateHotkey(modifiers, vk) == false) return;
         _pendingModifiers = modifiers;
         _pendingKey = vk;
         HotkeyDisplay = FormatHotkey(modifiers, vk);
-        _hotkeyService?.UpdateHotkey(modifiers, vk);
         _settingsService.Settings.HotkeyModifiers = modifiers;
         _settingsService.Settings.HotkeyKey = vk;
         _settingsService.Save();
