@@ -116,11 +116,15 @@ public partial class SettingsViewModel : ObservableObject
         foreach (var app in s.BlacklistedApps)
             BlacklistedApps.Add(app);
 
-        AutoSwitchKeyboard = s.AutoSwitchKeyboard;
+        // These three are set on their fields, so loading neither tracks a setting change nor
+        // syncs startup again.
+#pragma warning disable MVVMTK0034
+        _autoSwitchKeyboard = s.AutoSwitchKeyboard;
         // This is read from AutoStartService rather than stored settings, so it reflects the
         // actual startup state.
-        StartAtLogin = AutoStartService.IsEnabled();
-        KeepSelection = s.KeepSelectionAfterConversion;
+        _startAtLogin = AutoStartService.IsEnabled();
+        _keepSelection = s.KeepSelectionAfterConversion;
+#pragma warning restore MVVMTK0034
         AnalyticsOptIn = !s.AnalyticsOptOut;
         AutomaticUpdates = s.AutomaticUpdates;
         RefreshLastUpdateCheckText(s.LastUpdateCheck);
@@ -436,7 +440,9 @@ public partial class SettingsViewModel : ObservableObject
             request.Headers.Referrer = new Uri(
                 "https://docs.google.com/forms/d/e/YOUR_GOOGLE_FORM_ID/viewform");
 
-            await _feedbackHttp.SendAsync(request);
+            using var response = await _feedbackHttp.SendAsync(request);
+            // An error status throws here, so the form shows the error and keeps the message.
+            response.EnsureSuccessStatusCode();
 
             FeedbackSent = true;
             FeedbackMessage = "";
