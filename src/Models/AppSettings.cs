@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using Gibberish.Interop;
 
 namespace Gibberish.Models;
 
@@ -20,8 +21,8 @@ public class AppSettings
     /// <summary>
     /// Ctrl+Shift+Space by default, as Win32 modifier flags and a virtual-key code.
     /// </summary>
-    public uint HotkeyModifiers { get; set; } = 0x2 | 0x4; // MOD_CONTROL | MOD_SHIFT
-    public uint HotkeyKey { get; set; } = 0x20; // VK_SPACE
+    public uint HotkeyModifiers { get; set; } = NativeMethods.MOD_CONTROL | NativeMethods.MOD_SHIFT;
+    public uint HotkeyKey { get; set; } = NativeMethods.VK_SPACE;
     public bool HasCompletedFirstLaunch { get; set; }
     public bool AnalyticsOptOut { get; set; }
     public string? AnalyticsSalt { get; set; }

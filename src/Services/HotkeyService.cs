@@ -46,10 +46,10 @@ public sealed class HotkeyService : IDisposable
         _hwndSource?.AddHook(WndProc);
 
         var settings = _settingsService.Settings;
-        // 0x4000 is OR-ed into the modifiers to suppress auto-repeat firings of WM_HOTKEY while
-        // the keys are held.
+        // MOD_NOREPEAT is OR-ed into the modifiers to suppress auto-repeat firings of WM_HOTKEY
+        // while the keys are held.
         return NativeMethods.RegisterHotKey(
-            windowHandle, HOTKEY_ID, settings.HotkeyModifiers | 0x4000, settings.HotkeyKey);
+            windowHandle, HOTKEY_ID, settings.HotkeyModifiers | NativeMethods.MOD_NOREPEAT, settings.HotkeyKey);
     }
 
     public bool UpdateHotkey(uint modifiers, uint key)
@@ -57,11 +57,11 @@ public sealed class HotkeyService : IDisposable
         // The old registration is removed first; if the new combination fails, the old one is
         // registered again and nothing is saved.
         NativeMethods.UnregisterHotKey(_windowHandle, HOTKEY_ID);
-        if (!NativeMethods.RegisterHotKey(_windowHandle, HOTKEY_ID, modifiers | 0x4000, key))
+        if (!NativeMethods.RegisterHotKey(_windowHandle, HOTKEY_ID, modifiers | NativeMethods.MOD_NOREPEAT, key))
         {
             var settings = _settingsService.Settings;
             NativeMethods.RegisterHotKey(
-                _windowHandle, HOTKEY_ID, settings.HotkeyModifiers | 0x4000, settings.HotkeyKey);
+                _windowHandle, HOTKEY_ID, settings.HotkeyModifiers | NativeMethods.MOD_NOREPEAT, settings.HotkeyKey);
             return false;
         }
         _settingsService.Settings.HotkeyModifiers = modifiers;
@@ -261,7 +261,7 @@ public sealed class HotkeyService : IDisposable
 
     private static void SwitchToKeyboardLayout(string targetLayoutId)
     {
-        var targetMapping = Services.KeyboardMappingRegistry.Instance.All
+        var targetMapping = KeyboardMappingRegistry.Instance.All
             .FirstOrDefault(m => m.Id == targetLayoutId);
         if (targetMapping == null) return;
 

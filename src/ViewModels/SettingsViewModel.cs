@@ -9,6 +9,7 @@ using CommunityToolkit.Mvvm.ComponentModel;
 using CommunityToolkit.Mvvm.Input;
 using System.Windows;
 using System.Windows.Input;
+using Gibberish.Interop;
 using Gibberish.Models;
 using Gibberish.Services;
 
@@ -199,7 +200,7 @@ public partial class SettingsViewModel : ObservableObject
     }
 
     [RelayCommand]
-    private void ResetHotkey() => ApplyHotkey(0x2 | 0x4, 0x20); // Ctrl+Shift+Space
+    private void ResetHotkey() => ApplyHotkey(NativeMethods.MOD_CONTROL | NativeMethods.MOD_SHIFT, NativeMethods.VK_SPACE);
 
     /// <summary>
     /// Modifier bits map as 0x1 Alt, 0x2 Ctrl, 0x4 Shift, 0x8 Win. Names are always listed in the
@@ -208,11 +209,11 @@ public partial class SettingsViewModel : ObservableObject
     /// </summary>
     public static string FormatHotkey(uint modifiers, uint vk)
     {
-        var parts = new System.Collections.Generic.List<string>();
-        if ((modifiers & 0x2) != 0) parts.Add("Ctrl");
-        if ((modifiers & 0x4) != 0) parts.Add("Shift");
-        if ((modifiers & 0x1) != 0) parts.Add("Alt");
-        if ((modifiers & 0x8) != 0) parts.Add("Win");
+        var parts = new List<string>();
+        if ((modifiers & NativeMethods.MOD_CONTROL) != 0) parts.Add("Ctrl");
+        if ((modifiers & NativeMethods.MOD_SHIFT) != 0) parts.Add("Shift");
+        if ((modifiers & NativeMethods.MOD_ALT) != 0) parts.Add("Alt");
+        if ((modifiers & NativeMethods.MOD_WIN) != 0) parts.Add("Win");
 
         var key = KeyInterop.KeyFromVirtualKey((int)vk);
         parts.Add(key == Key.Space ? "Space" : key.ToString());
@@ -300,7 +301,7 @@ public partial class SettingsViewModel : ObservableObject
             // The free plan shows today's count against a fixed limit of 20.
             var used = _settingsService.TodayConversionCount();
             StatusTitle = "Free Plan";
-            StatusSubtitle = $"{used}/20 conversions used today";
+            StatusSubtitle = $"{used}/{ConversionLimiter.DailyFreeLimit} conversions used today";
             StatusBadge = "FREE";
             ShowFreeSection = true;
             ShowProSection = false;

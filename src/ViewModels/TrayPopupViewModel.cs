@@ -30,7 +30,7 @@ public partial class TrayPopupViewModel : ObservableObject
 
     // Today usage
     [ObservableProperty] private int _todayUsed;
-    [ObservableProperty] private int _dailyLimit = 20;
+    [ObservableProperty] private int _dailyLimit = ConversionLimiter.DailyFreeLimit;
     [ObservableProperty] private double _usageFraction;
     [ObservableProperty] private bool _isNearLimit;
 
@@ -109,7 +109,7 @@ public partial class TrayPopupViewModel : ObservableObject
         // Today usage
         TodayUsed = _settingsService.TodayConversionCount();
         var s = _settingsService.Settings;
-        DailyLimit = s.IsPro ? int.MaxValue : 20;
+        DailyLimit = s.IsPro ? int.MaxValue : ConversionLimiter.DailyFreeLimit;
         // The bar is capped at 1.0, so 25 of 20 still shows full. Pro reports 0, because the limit
         // is int.MaxValue.
         UsageFraction = DailyLimit > 0 && DailyLimit != int.MaxValue

@@ -3,6 +3,7 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media;
 using Key = System.Windows.Input.Key;
+using Gibberish.Interop;
 using Gibberish.ViewModels;
 
 namespace Gibberish.Views;
@@ -59,11 +60,11 @@ public partial class SettingsPage : UserControl
         // 0x0004. Ctrl+Shift gives 0x0006. The Windows key is never added.
         uint modifiers = 0;
         if (Keyboard.IsKeyDown(Key.LeftCtrl) || Keyboard.IsKeyDown(Key.RightCtrl))
-            modifiers |= 0x0002;
+            modifiers |= NativeMethods.MOD_CONTROL;
         if (Keyboard.IsKeyDown(Key.LeftShift) || Keyboard.IsKeyDown(Key.RightShift))
-            modifiers |= 0x0004;
+            modifiers |= NativeMethods.MOD_SHIFT;
         if (Keyboard.IsKeyDown(Key.LeftAlt) || Keyboard.IsKeyDown(Key.RightAlt))
-            modifiers |= 0x0001;
+            modifiers |= NativeMethods.MOD_ALT;
 
         var vk = (uint)KeyInterop.VirtualKeyFromKey(key);
 
