@@ -73,13 +73,13 @@ public class SettingsService
             Directory.CreateDirectory(SettingsDir);
             // Encrypt only for serialisation, then put the plaintext back so callers keep reading
             // readable values.
-            var saved1 = Settings.LicenseKey;
-            var saved2 = Settings.InstanceId;
-            Settings.LicenseKey = Protect(saved1);
-            Settings.InstanceId = Protect(saved2);
+            var licenseKey = Settings.LicenseKey;
+            var instanceId = Settings.InstanceId;
+            Settings.LicenseKey = Protect(licenseKey);
+            Settings.InstanceId = Protect(instanceId);
             var json = JsonSerializer.Serialize(Settings, JsonOptions);
-            Settings.LicenseKey = saved1;
-            Settings.InstanceId = saved2;
+            Settings.LicenseKey = licenseKey;
+            Settings.InstanceId = instanceId;
             // Writing to a temp file and moving it over the target means a crash mid-write leaves
             // the previous settings.json intact.
             var tmp = SettingsFile + ".tmp";
