@@ -58,9 +58,7 @@ public partial class KeyboardMappingRegistry
         {
             if (activeLayoutId != null)
             {
-                var lower = activeLayoutId.ToLowerInvariant();
-                var byLayout = candidates.FirstOrDefault(m => m.LayoutPatterns.Contains(lower)) ?? candidates.FirstOrDefault(m =>
-                    m.LayoutPatterns.Any(p => lower.Contains(p, StringComparison.OrdinalIgnoreCase)));
+                var byLayout = MatchActiveLayout(candidates, activeLayoutId);
                 if (byLayout != null) return byLayout;
             }
             return null;
@@ -75,12 +73,21 @@ public partial class KeyboardMappingRegistry
 
         if (activeLayoutId != null)
         {
-            var lower = activeLayoutId.ToLowerInvariant();
-            var byLayout = best.FirstOrDefault(m => m.LayoutPatterns.Contains(lower)) ?? best.FirstOrDefault(m =>
-                m.LayoutPatterns.Any(p => lower.Contains(p, StringComparison.OrdinalIgnoreCase)));
+            var byLayout = MatchActiveLayout(best, activeLayoutId);
             if (byLayout != null) return byLayout;
         }
         return best[0];
+    }
+
+    /// <summary>
+    /// The first mapping with a pattern equal to the active layout name, else the first with a
+    /// pattern the name contains.
+    /// </summary>
+    private static KeyboardMapping? MatchActiveLayout(IReadOnlyList<KeyboardMapping> mappings, string activeLayoutId)
+    {
+        var lower = activeLayoutId.ToLowerInvariant();
+        return mappings.FirstOrDefault(m => m.LayoutPatterns.Contains(lower)) ?? mappings.FirstOrDefault(m =>
+            m.LayoutPatterns.Any(p => lower.Contains(p, StringComparison.OrdinalIgnoreCase)));
     }
 
     /// <summary>Pick the target mapping: the preferred (user-chosen) target if given and valid, else the single
