@@ -181,8 +181,7 @@ public class TextCaptureService
                     // delay has finished.
                     if (!token.IsCancellationRequested)
                     {
-                        RestoreClipboard(_savedClipboard);
-                        _savedClipboard = null;
+                        RestoreSavedClipboard();
                         _restoreCts = null;
                     }
                 });
